@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SpAnimEventHandle : MonoBehaviour 
+{
+	public ParticleEmitter fx;
+		
+	void ShowEffect()
+	{
+		fx.Emit();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class position : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+	
+	void Update () 
+	{
+	}
+}
