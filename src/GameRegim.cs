@@ -1,0 +1,10 @@
+public enum GameRegim
+{
+    WaitingTouch,
+    FadeInOut,
+    RollCountry,
+    RollTop,
+    UpNaperstok,
+    StartingPlay,
+    StartRotate
+}

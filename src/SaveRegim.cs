@@ -1,0 +1,9 @@
+public enum SaveRegim
+{
+    WaitSave,
+    StartSave,
+    GoodSave,
+    NotGoodSave,
+    GoodLoad,
+    NotGoodLoad
+}
