@@ -46,10 +46,10 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in Behaviours()) behaviour.Call("OnApplicationQuit");
         }
 
-        // No tween runs and no routine waits for the next frame.
+        // No tween runs and no routine resumes within a second.
         public static bool Settled
         {
-            get { return iTween.running.Count == 0 && !Routine.WaitingFrame; }
+            get { return iTween.running.Count == 0 && !Routine.running.Exists(r => r.wake < time + 1); }
         }
 
         public static bool InScene(GameObject gameObject)

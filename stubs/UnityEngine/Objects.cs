@@ -241,7 +241,7 @@ namespace UnityEngine
         internal string name;
         IEnumerator body;
         int frame;
-        float wake;
+        internal float wake;
 
         internal static void Start(MonoBehaviour owner, string name, IEnumerator body)
         {
@@ -264,11 +264,6 @@ namespace UnityEngine
             WaitForSeconds wait = body.Current as WaitForSeconds;
             wake = wait == null ? 0 : Host.time + wait.seconds;
             return true;
-        }
-
-        internal static bool WaitingFrame
-        {
-            get { return running.Exists(r => !(r.body.Current is WaitForSeconds)); }
         }
 
         internal static void Advance()
