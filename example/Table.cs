@@ -46,9 +46,9 @@ public class Table
         game.MobClick3 = Make("MobClick3", null, 0, 0);
         foreach (GameObject banner in new[] { game.MobClick1, game.MobClick2, game.MobClick3 }) banner.SetActiveRecursively(false);
 
-        game.Cube1 = Button("n1", stol, -3, 0, 0, 2);
-        game.Cube2 = Button("n2", stol, 0, 0, 0, 2);
-        game.Cube3 = Button("n3", stol, 3, 0, 0, 2);
+        game.Cube1 = Button("n1", stol, -3, 0, 0, 1);
+        game.Cube2 = Button("n2", stol, 0, 0, 0, 1);
+        game.Cube3 = Button("n3", stol, 3, 0, 0, 1);
         game.Left = Make("Left", stol, -1.5f, 0);
         game.Rigth = Make("Rigth", stol, 1.5f, 0);
         game.Centre = Make("Centre", stol, 0, 0);
@@ -71,7 +71,6 @@ public class Table
         game.ExitSprite = Sprite("Exit", table, 0);
         game.NewSprite = Sprite("NewGame", table, 100);
         game.AddSprite = Sprite("AddHexagon", table, 0);
-        game.AddSprite.transform.localPosition = new Vector3(-200, 0, 0);
         game.Replay22 = Button("RePlay", table, 10000, -70);
         game.X22 = Button("X2", table, 10000, -140);
         Button("Chancel Bet", table, -300, -130);
@@ -103,7 +102,7 @@ public class Table
         Button("Mark", exit, 100, -100);
 
         game.HelpScreen = Make("HelpScreen", null, 100000, -225, 190);
-        Button("StartGame", game.HelpScreen, -361, 225, -200);
+        Button("StartGame", game.HelpScreen, -661, 25, -200);
         game.CountryPage = Make("CountryPage", null, -100000, 0);
         game.CountryList2 = Make("CountryList2", game.CountryPage, 67, 80);
         for (int i = 0; i < Countries.Length; i++)
@@ -178,15 +177,16 @@ public class Table
         if (!Host.quitting) Host.Frame(Step, touches);
     }
 
-    // Runs frames until the game waits for a touch with its fades, tweens and requests over. A
-    // save or load that the game keeps retrying ends the wait after two seconds.
+    // Runs frames until the game waits for a touch with its fades, tweens and requests over, two
+    // frames in a row, since Update acts on a save state in the frame after it is set. A save or
+    // load that the game keeps retrying ends the wait after two seconds.
     public void Settle()
     {
-        for (int frames = 0, waited = 0; frames < 6000 && waited < 120 && !Host.quitting; frames++)
+        for (int frames = 0, waited = 0, calm = 0; frames < 6000 && waited < 120 && calm < 2 && !Host.quitting; frames++)
         {
             bool waits = (game.GameMode == GameRegim.WaitingTouch || game.GameMode == GameRegim.RollCountry) && !game.StopUpdate;
-            if (waits && Host.Settled) return;
             waited = waits ? waited + 1 : 0;
+            calm = waits && Host.Settled ? calm + 1 : 0;
             Frame();
         }
     }

@@ -609,7 +609,7 @@ public class MoveCube : MonoBehaviour
         }
         // Last swap done. The ball is placed back under Cube2's x, the game waits for a pick, and
         // the Replay and X2 buttons slide in if the round was started by Play or RePlay.
-        if (TotalRotate <= 0)
+        else
         {
             float ugol = (float)System.Math.Round((ElRotate.transform.eulerAngles.y / 180)); ;
             Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
