@@ -135,7 +135,7 @@ public class Table
         return button;
     }
 
-    // A button whose x the game sets from the screen's width.
+    // A button with a sprite, which the game places from the screen's size.
     static exSprite Sprite(string name, GameObject parent, float y)
     {
         exSprite sprite = Button(name, parent, 0, y).AddComponent<exSprite>();
