@@ -212,14 +212,23 @@ public class Table
         GameObject ball = cups.FirstOrDefault(c => Math.Abs(c.transform.localPosition.x - game.Sharik.transform.localPosition.x) < 1);
         return string.Join(Environment.NewLine,
             "screen " + (screen == null ? "-" : screen.name) + ", mode " + game.GameMode + ", save " + game.GT2.text,
-            game.TotalBalance.text + ", bet " + game.TotalBET.text + ", chips on the table: " +
-                string.Join(" ", game.Stavka.Where(Host.InScene).Select(c => c.name.Substring(2).Replace("(Clone)", ""))),
-            "chip buttons: " + string.Join(" ", Chips.Where(v => GameObject.Find("Fishka_" + v) != null)),
+            game.TotalBalance.text + ", bet " + game.TotalBET.text + ", chips on the table: " + ChipsOnTable(),
+            "chip buttons: " + ChipButtons(),
             "cups: " + string.Join(" ", cups.Select(c => c.name)) + ", ball " + (ball == null ? "hidden" : "under " + ball.name),
             "nickname " + game.NickName.text + ", country " + Global.Country + " (flag " + game.YourCountry.index + "), " + server.Place.text,
             "top: " + Top(server.TopName1, server.TopBalance1, server.TopFlag1) + " | " + Top(server.TopName2, server.TopBalance2, server.TopFlag2) +
                 " | " + Top(server.TopName3, server.TopBalance3, server.TopFlag3),
             "RePlay " + (OnScreen(game.Replay22) ? "on" : "off") + " the screen, X2 " + (OnScreen(game.X22) ? "on" : "off") + " the screen");
+    }
+
+    public string ChipsOnTable()
+    {
+        return string.Join(" ", game.Stavka.Where(Host.InScene).Select(c => c.name.Substring(2).Replace("(Clone)", "")));
+    }
+
+    public static string ChipButtons()
+    {
+        return string.Join(" ", Chips.Where(v => GameObject.Find("Fishka_" + v) != null));
     }
 
     static string Top(exSpriteFont name, exSpriteFont balance, exSprite flag)

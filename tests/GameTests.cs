@@ -59,16 +59,6 @@ public class GameTests : IDisposable
         using (ScoreServer closed = new ScoreServer()) return closed.url;
     }
 
-    string Chips()
-    {
-        return string.Join(" ", game.Stavka.Where(Host.InScene).Select(c => c.name));
-    }
-
-    string ChipButtons()
-    {
-        return string.Join(" ", new[] { 1, 5, 10, 50, 100, 500, 1000, 10000 }.Where(v => GameObject.Find("Fishka_" + v) != null));
-    }
-
     // Job 1
     [Fact]
     public void FirstLaunchShowsHelpAndStartsANewGame()
@@ -79,7 +69,7 @@ public class GameTests : IDisposable
         Assert.Equal(50, Global.Balance);
         Assert.NotEqual("", Global.UID);
         Assert.Contains(Global.UID, PlayerPrefs.GetString("SavedScore"));
-        Assert.Equal("1 5 10 50", ChipButtons());
+        Assert.Equal("1 5 10 50", Table.ChipButtons());
         Assert.Equal("Your place: 1", table.server.Place.text);
         Assert.Equal(1, Logged("Flurry banner shown Thimblerig at 0, 0"));
     }
@@ -120,7 +110,7 @@ public class GameTests : IDisposable
     {
         Save(balance);
         Start();
-        Assert.Equal(shown, ChipButtons());
+        Assert.Equal(shown, Table.ChipButtons());
     }
 
     // Job 2
@@ -141,10 +131,10 @@ public class GameTests : IDisposable
         Start();
         Tap("PLAY2", "Fishka_50");
         Assert.Equal((50, 50), (Global.Balance, Global.BET));
-        Assert.Equal("St50(Clone)", Chips());
-        Assert.Equal("1 5 10 50", ChipButtons());
+        Assert.Equal("50", table.ChipsOnTable());
+        Assert.Equal("1 5 10 50", Table.ChipButtons());
         Tap("Chancel Bet");
-        Assert.Equal((100, 0, ""), (Global.Balance, Global.BET, Chips()));
+        Assert.Equal((100, 0, ""), (Global.Balance, Global.BET, table.ChipsOnTable()));
     }
 
     [Fact]
@@ -153,7 +143,7 @@ public class GameTests : IDisposable
         Save(20000);
         Start();
         Tap("PLAY2", "Fishka_500", "Fishka_500", "Fishka_500", "Fishka_50", "Fishka_10", "Fishka_5");
-        Assert.Equal("St1000(Clone) St500(Clone) St50(Clone) St10(Clone) St5(Clone)", Chips());
+        Assert.Equal("1000 500 50 10 5", table.ChipsOnTable());
     }
 
     // Job 4
