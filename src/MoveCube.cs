@@ -787,6 +787,8 @@ public class MoveCube : MonoBehaviour
 			}
 		#endregion
         #region Moving //-- ТОП игроков - перемещение!
+        // A cancelled touch never reaches Ended, so the scroll also ends once no touch is left.
+        if (GameMode == GameRegim.RollTop && Input.touchCount == 0) GameMode = GameRegim.WaitingTouch;
         if (GameMode == GameRegim.RollTop)
         {
             Touch t0 = Input.GetTouch(0);

@@ -91,7 +91,8 @@ public class ServerWork : MonoBehaviour
 		else 
 		{
 			TopName.text = www.text;
-			string[] s = www.text.Split(System.Convert.ToChar(System.Environment.NewLine));
+			// One player a line. Two more lines leave the rows empty when fewer than three play.
+			string[] s = (www.text + "\n\n").Split('\n');
 			TopName1.text = s[0];
 			TopName2.text = s[1];
 			TopName3.text = s[2];
@@ -107,7 +108,7 @@ public class ServerWork : MonoBehaviour
 		else 
 		{
 			TopBalance.text = www.text;
-			string[] s = www.text.Split(System.Convert.ToChar(System.Environment.NewLine));
+			string[] s = (www.text + "\n\n").Split('\n');
 			TopBalance1.text = "$ " + s[0];
 			TopBalance2.text = "$ " + s[1];
 			TopBalance3.text = "$ " + s[2];
@@ -122,18 +123,27 @@ public class ServerWork : MonoBehaviour
 		}
 		else 
 		{
-			string[] s = www.text.Split(System.Convert.ToChar(System.Environment.NewLine));
+			string[] s = (www.text + "\n\n").Split('\n');
 			GameObject CurrentCountry = GameObject.Find(s[0]);
-			exSprite flag = CurrentCountry.GetComponentInChildren<exSprite>();
-			TopFlag1.SetSprite(atlas, flag.index);
+			if (CurrentCountry != null)
+			{
+				exSprite flag = CurrentCountry.GetComponentInChildren<exSprite>();
+				TopFlag1.SetSprite(atlas, flag.index);
+			}
 			
 			CurrentCountry = GameObject.Find(s[1]);
-			flag = CurrentCountry.GetComponentInChildren<exSprite>();
-			TopFlag2.SetSprite(atlas, flag.index);
+			if (CurrentCountry != null)
+			{
+				exSprite flag = CurrentCountry.GetComponentInChildren<exSprite>();
+				TopFlag2.SetSprite(atlas, flag.index);
+			}
 			
 			CurrentCountry = GameObject.Find(s[2]);
-			flag = CurrentCountry.GetComponentInChildren<exSprite>();
-			TopFlag3.SetSprite(atlas, flag.index);
+			if (CurrentCountry != null)
+			{
+				exSprite flag = CurrentCountry.GetComponentInChildren<exSprite>();
+				TopFlag3.SetSprite(atlas, flag.index);
+			}
 			
 			Global.SaveMode = SaveRegim.GoodLoad;
 			
@@ -201,7 +211,7 @@ public class ServerWork : MonoBehaviour
     public IEnumerator InitWWWpostScore(string highscore_url)
     {
 		Debug.Log("InitWWWpostScore");
-        string HS_url = highscore_url + "?$level=3";
+        string HS_url = highscore_url + "&$level=3";
 		
 		WWW www;
 		www = new WWW(HS_url);

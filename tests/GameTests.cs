@@ -302,6 +302,17 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void TopWithOnePlayerFillsItsRowAndLoads()
+    {
+        Start();
+        table.server.PostScore("Ann", "a", 300, "Norway");
+        Tap("PLAY2", "Top");
+        ServerWork s = table.server;
+        Assert.Equal("Ann $ 300 7  $ ", string.Join(" ", s.TopName1.text, s.TopBalance1.text, s.TopFlag1.index, s.TopName2.text, s.TopBalance2.text));
+        Assert.Equal(SaveRegim.GoodLoad, Global.SaveMode);
+    }
+
+    [Fact]
     public void TheTopListScrollsWithinItsBounds()
     {
         Start();
@@ -327,7 +338,7 @@ public class GameTests : IDisposable
         Assert.Equal(0, game.StolTopAndName.transform.position.x);
         Assert.Equal(2, Logged("Flurry banner shown Thimblerig at 0, 0"));
         Tap("EXIT2", "Yes");
-        Assert.Contains("score server: CasinoAddDT.php", log.ToString());
+        Assert.Matches("score server: CasinoAddDT.php .*&hash=[0-9a-f]{32}&", log.ToString());
         Assert.True(Host.quitting);
     }
 
