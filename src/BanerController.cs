@@ -19,8 +19,7 @@ public class BanerController : MonoBehaviour {
 
 		public  IEnumerator ShowBaner()
 		{
-				int y = 0;
-				FlurryAndroid.showBanner ("Thimblerig", 0, y);
+				FlurryAndroid.showBanner ("Thimblerig", 0, 0);
 				yield return new WaitForSeconds(30);
 				FlurryAndroid.destroyBanner();
 				// Starts a new coroutine instead of looping, so each cycle adds a frame of delay

@@ -90,7 +90,7 @@ public class Global : MonoBehaviour {
 		docNode.AppendChild (GUid);
 		XmlNode balance = doc.CreateElement ("BALANCE");
 		XmlAttribute Balanca = doc.CreateAttribute ("MoneySumm");
-		Balanca.Value = string.Format (Balance.ToString (), "", "", "", "");
+		Balanca.Value = Balance.ToString ();
 		balance.Attributes.Append (Balanca);
 		docNode.AppendChild (balance);
 		XmlNode country = doc.CreateElement("GamerCountry");

@@ -198,8 +198,8 @@ public class MoveCube : MonoBehaviour
       
         RecCam.enabled = false;
         Global.BET = 0;
-        TotalBET.text = string.Format(Global.BET.ToString());         
-        TotalBalance.text = "Your balance: $ "+string.Format(Global.Balance.ToString());
+        TotalBET.text = Global.BET.ToString();         
+        TotalBalance.text = "Your balance: $ " + Global.Balance;
         SprNick.text = Global.NikName;       
         Sharik.transform.localPosition = new Vector3(100000, -0.5f, 0.5f);
 
@@ -251,11 +251,10 @@ public class MoveCube : MonoBehaviour
     /// </summary>
     public System.Collections.IEnumerator ShowBaner()
     {
-        int y = 0;
-        FlurryAndroid.showBanner("Thimblerig", 0, y); //0-top 1-bottom!
+        FlurryAndroid.showBanner("Thimblerig", 0, 0); //0-top 1-bottom!
         yield return new WaitForSeconds(30);
         FlurryAndroid.destroyBanner();
-        StartCoroutine("ShowBaner"); ;
+        StartCoroutine("ShowBaner");
     }
 
     /// <summary>
@@ -270,10 +269,9 @@ public class MoveCube : MonoBehaviour
         alfa = 0;
         while (alfa < 0.5)
         {
-            float ddt = Time.deltaTime;
             // The step is scaled by frame time. At 60 fps, 0.03 * 0.0167 * 100 is about 0.05 per
             // step, so about 10 steps to reach 0.5.
-            alfa += 0.03F * ddt * 100;
+            alfa += 0.03F * Time.deltaTime * 100;
             PadeIO.color = new Color(PadeIO.color.r, PadeIO.color.g, PadeIO.color.b, alfa);
             yield return new WaitForSeconds(0.01F);
         }
@@ -297,8 +295,7 @@ public class MoveCube : MonoBehaviour
         }
         while (alfa > 0)
         {
-            float ddt = Time.deltaTime;
-            alfa += -0.03F * ddt * 100;
+            alfa += -0.03F * Time.deltaTime * 100;
             PadeIO.color = new Color(PadeIO.color.r, PadeIO.color.g, PadeIO.color.b, alfa);
             yield return new WaitForSeconds(0.01F);
         }
@@ -471,7 +468,6 @@ public class MoveCube : MonoBehaviour
     {
         Debug.Log("Play");
         float Speed = 0.0f;        
-        float dt = Time.deltaTime * 10;
         if (GameMode == GameRegim.StartingPlay)
         {
             // Redraws until the pair differs from the previous one, so the same two cups never
@@ -529,7 +525,7 @@ public class MoveCube : MonoBehaviour
                 RigthCube.transform.parent = ElRotate.transform;
                 CentreCube.transform.parent = GameObject.Find("Stol").transform;
             }
-            GT.text = string.Format(path.ToString()+"  "+LeftCube.name+"  "+CentreCube.name+"  "+RigthCube.name);         
+            GT.text = path + "  " + LeftCube.name + "  " + CentreCube.name + "  " + RigthCube.name;         
             GameMode = GameRegim.StartRotate;
             // Counted down before the tween starts. StopCur checks it on completion to decide
             // whether another swap follows.
@@ -573,7 +569,7 @@ public class MoveCube : MonoBehaviour
         try {
             if ((Global.Country == "-") || (Global.Country == string.Empty)) Global.Country = "NO COUNTRY";
         }
-        catch(Exception ex) {
+        catch(Exception) {
             Global.Country = "NO COUNTRY";
         }
         GameObject World = GameObject.Find(Global.Country);
@@ -593,7 +589,7 @@ public class MoveCube : MonoBehaviour
         // next swap.
         if (TotalRotate > 0)
         {            
-            float ugol = (float)System.Math.Round((ElRotate.transform.eulerAngles.y / 180)); ;            
+            float ugol = (float)System.Math.Round(ElRotate.transform.eulerAngles.y / 180);            
             Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
             ElRotate.transform.eulerAngles = RZ0;
             Debug.Log(string.Format("  2 - ugol={0}",ElRotate.transform.eulerAngles));        
@@ -611,7 +607,7 @@ public class MoveCube : MonoBehaviour
         // the Replay and X2 buttons slide in if the round was started by Play or RePlay.
         else
         {
-            float ugol = (float)System.Math.Round((ElRotate.transform.eulerAngles.y / 180)); ;
+            float ugol = (float)System.Math.Round(ElRotate.transform.eulerAngles.y / 180);
             Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
 
             ElRotate.transform.eulerAngles = RZ0;
@@ -688,8 +684,7 @@ public class MoveCube : MonoBehaviour
         rUgol = 0f;
         while (rUgol < 180f)
         {
-            Vector3 vec4 = new Vector3(0f, 1f, 0f);
-            Left.transform.Rotate(vec4, 1f);
+            Left.transform.Rotate(Vector3.up, 1f);
             rUgol++;
         }
 
@@ -1239,8 +1234,8 @@ public class MoveCube : MonoBehaviour
                                 }
                                 BET -= 1 * colichestvo;
 
-                                TotalBET.text = string.Format(Global.BET.ToString());
-                                TotalBalance.text = "Your balance: $ " + string.Format(Global.Balance.ToString());
+                                TotalBET.text = Global.BET.ToString();
+                                TotalBalance.text = "Your balance: $ " + Global.Balance;
                                 #endregion
                                 // All chip buttons are re-enabled, then any the balance cannot
                                 // cover is hidden. The same thresholds are used in Awake.

@@ -13,6 +13,11 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 up
+        {
+            get { return new Vector3(0, 1, 0); }
+        }
+
         public override string ToString()
         {
             return "(" + x + ", " + y + ", " + z + ")";
