@@ -84,9 +84,9 @@ public class Global : MonoBehaviour {
 		name.Attributes.Append (Name);
 		docNode.AppendChild (name);		
 		XmlNode GUid = doc.CreateElement ("GUID");		
-		XmlAttribute Gi = doc.CreateAttribute ("UnicID");		
-		Gi.Value = UID;		
-		GUid.Attributes.Append (Gi);
+		XmlAttribute UnicID = doc.CreateAttribute ("UnicID");		
+		UnicID.Value = UID;		
+		GUid.Attributes.Append (UnicID);
 		docNode.AppendChild (GUid);
 		XmlNode balance = doc.CreateElement ("BALANCE");
 		XmlAttribute Balanca = doc.CreateAttribute ("MoneySumm");

@@ -171,29 +171,29 @@ public class MoveCube : MonoBehaviour
             MobClick1.SetActiveRecursively(true);
             MobClick2.SetActiveRecursively(true);
             MobClick3.SetActiveRecursively(true);
-            float ff = MobclixAndroid.getScreenDensity();
-            MobclixAndroid.createBanner(MobclixAndroidAd.HTML5BANNER_320x50, Screen.width / 2 - 160 * ff, 0); //at 320x480 display density=1(Nexus1)!
+            float density = MobclixAndroid.getScreenDensity();
+            MobclixAndroid.createBanner(MobclixAndroidAd.HTML5BANNER_320x50, Screen.width / 2 - 160 * density, 0); //at 320x480 display density=1(Nexus1)!
         }
 
         float width = Screen.width;
         float height = Screen.height;
         // Buttons are placed against the screen edges. The half-width in local units is taken as
         // aspect * 255. Example: 800x480 gives about 425, minus half the sprite width.
-        float pucOld = (width / height) * 255;
-        float pucOldBetaLeft = pucOld - ExitSprite.width / 2;
-        float pucOldBetaRight = pucOld - PlaySprite.width / 2;
+        float halfWidth = (width / height) * 255;
+        float exitEdge = halfWidth - ExitSprite.width / 2;
+        float playEdge = halfWidth - PlaySprite.width / 2;
 	
-        float pucOldBetaTop = pucOld - TopSprite.width/2;
-        float pucOldBetaNew = pucOld - NewSprite.width/2; 
+        float topEdge = halfWidth - TopSprite.width/2;
+        float newEdge = halfWidth - NewSprite.width/2; 
 		AddSprite.transform.localPosition = new Vector3( (AddSprite.transform.localPosition.x),Screen.height/2-90,AddSprite.transform.localPosition.z);	
-        PlaySprite.transform.localPosition = new Vector3(pucOldBetaRight, PlaySprite.transform.localPosition.y, PlaySprite.transform.localPosition.z);
-        ExitSprite.transform.localPosition = new Vector3(-pucOldBetaLeft+5, ExitSprite.transform.localPosition.y, ExitSprite.transform.localPosition.z);
+        PlaySprite.transform.localPosition = new Vector3(playEdge, PlaySprite.transform.localPosition.y, PlaySprite.transform.localPosition.z);
+        ExitSprite.transform.localPosition = new Vector3(-exitEdge+5, ExitSprite.transform.localPosition.y, ExitSprite.transform.localPosition.z);
 	
-        TopSprite.transform.localPosition = new Vector3( pucOldBetaTop, TopSprite.transform.localPosition.y, TopSprite.transform.localPosition.z);
-        NewSprite.transform.localPosition = new Vector3( -pucOldBetaNew+5, NewSprite.transform.localPosition.y, NewSprite.transform.localPosition.z);	
+        TopSprite.transform.localPosition = new Vector3( topEdge, TopSprite.transform.localPosition.y, TopSprite.transform.localPosition.z);
+        NewSprite.transform.localPosition = new Vector3( -newEdge+5, NewSprite.transform.localPosition.y, NewSprite.transform.localPosition.z);	
 		
-	    PlaySprite2.transform.localPosition = new Vector3(pucOldBetaRight, PlaySprite2.transform.localPosition.y, PlaySprite2.transform.localPosition.z);
-        ExitSprite2.transform.localPosition = new Vector3(-pucOldBetaLeft+5, ExitSprite2.transform.localPosition.y, ExitSprite2.transform.localPosition.z);
+	    PlaySprite2.transform.localPosition = new Vector3(playEdge, PlaySprite2.transform.localPosition.y, PlaySprite2.transform.localPosition.z);
+        ExitSprite2.transform.localPosition = new Vector3(-exitEdge+5, ExitSprite2.transform.localPosition.y, ExitSprite2.transform.localPosition.z);
 
       
         RecCam.enabled = false;
@@ -538,8 +538,8 @@ public class MoveCube : MonoBehaviour
             {
                 // Nudges 2 degrees by hand and then tweens the remaining 178, so the total turn is
                 // 180. The cups end up exactly in each other's slots.
-                Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ElRotate.transform.eulerAngles.y + 2, ElRotate.transform.eulerAngles.z);
-                ElRotate.transform.eulerAngles = RZ0;
+                Vector3 angles = new Vector3(ElRotate.transform.eulerAngles.x, ElRotate.transform.eulerAngles.y + 2, ElRotate.transform.eulerAngles.z);
+                ElRotate.transform.eulerAngles = angles;
                 iTween.RotateTo(ElRotate, iTween.Hash("x", 0, "z", 0, "y", ElRotate.transform.eulerAngles.y + 178, "time", time,
                                                  "islocal", true, "easetype", iTween.EaseType.linear,
                                                  "oncomplete", "StopCur", "onCompleteTarget",
@@ -547,8 +547,8 @@ public class MoveCube : MonoBehaviour
             }
             else
             {
-                Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ElRotate.transform.eulerAngles.y - 2, ElRotate.transform.eulerAngles.z);
-                ElRotate.transform.eulerAngles = RZ0;
+                Vector3 angles = new Vector3(ElRotate.transform.eulerAngles.x, ElRotate.transform.eulerAngles.y - 2, ElRotate.transform.eulerAngles.z);
+                ElRotate.transform.eulerAngles = angles;
                 iTween.RotateTo(ElRotate, iTween.Hash("x", 0, "z", 0, "y", ElRotate.transform.eulerAngles.y - 178, "time", time,
                                                  "islocal", true, "easetype", iTween.EaseType.linear,
                                                  "oncomplete", "StopCur", "onCompleteTarget",
@@ -572,9 +572,9 @@ public class MoveCube : MonoBehaviour
         catch(Exception) {
             Global.Country = "NO COUNTRY";
         }
-        GameObject World = GameObject.Find(Global.Country);
-        exSprite Spec = World.GetComponentInChildren<exSprite>();
-        YourCountry.SetSprite(atlas, Spec.index);
+        GameObject CurrentCountry = GameObject.Find(Global.Country);
+        exSprite flag = CurrentCountry.GetComponentInChildren<exSprite>();
+        YourCountry.SetSprite(atlas, flag.index);
     }
 
      /// <summary>
@@ -590,8 +590,8 @@ public class MoveCube : MonoBehaviour
         if (TotalRotate > 0)
         {            
             float ugol = (float)System.Math.Round(ElRotate.transform.eulerAngles.y / 180);            
-            Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
-            ElRotate.transform.eulerAngles = RZ0;
+            Vector3 angles = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
+            ElRotate.transform.eulerAngles = angles;
             Debug.Log(string.Format("  2 - ugol={0}",ElRotate.transform.eulerAngles));        
             GameMode = GameRegim.StartingPlay;
             CentreCube.transform.parent = GameObject.Find("Stol").transform;
@@ -608,9 +608,9 @@ public class MoveCube : MonoBehaviour
         else
         {
             float ugol = (float)System.Math.Round(ElRotate.transform.eulerAngles.y / 180);
-            Vector3 RZ0 = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
+            Vector3 angles = new Vector3(ElRotate.transform.eulerAngles.x, ugol * 180, ElRotate.transform.eulerAngles.z);
 
-            ElRotate.transform.eulerAngles = RZ0;
+            ElRotate.transform.eulerAngles = angles;
             CentreCube.transform.parent = GameObject.Find("Stol").transform;
             RigthCube.transform.parent = GameObject.Find("Stol").transform;
             LeftCube.transform.parent = GameObject.Find("Stol").transform;
@@ -634,14 +634,14 @@ public class MoveCube : MonoBehaviour
      {
          float width = Screen.width;
          float height = Screen.height;
-         float pucOld = (width / height) * 255;
-         float pucOldBetaRight = pucOld - PlaySprite.width / 2;
-         Replay22.transform.localPosition = new Vector3(pucOldBetaRight + PlaySprite.width + 20, Replay22.transform.localPosition.y, Replay22.transform.localPosition.z);
-         X22.transform.localPosition = new Vector3(pucOldBetaRight + PlaySprite.width + 20, X22.transform.localPosition.y, X22.transform.localPosition.z);
-         iTween.MoveTo(Replay22, iTween.Hash("x", pucOldBetaRight, "time", 0.5, "islocal", true, "easetype", iTween.EaseType.easeOutBack));
+         float halfWidth = (width / height) * 255;
+         float playEdge = halfWidth - PlaySprite.width / 2;
+         Replay22.transform.localPosition = new Vector3(playEdge + PlaySprite.width + 20, Replay22.transform.localPosition.y, Replay22.transform.localPosition.z);
+         X22.transform.localPosition = new Vector3(playEdge + PlaySprite.width + 20, X22.transform.localPosition.y, X22.transform.localPosition.z);
+         iTween.MoveTo(Replay22, iTween.Hash("x", playEdge, "time", 0.5, "islocal", true, "easetype", iTween.EaseType.easeOutBack));
          if (Global.BET <= Global.Balance)
          {
-             iTween.MoveTo(X22, iTween.Hash("x", pucOldBetaRight, "time", 0.5, "delay", 0.5, "islocal", true, "easetype", iTween.EaseType.easeOutBack));
+             iTween.MoveTo(X22, iTween.Hash("x", playEdge, "time", 0.5, "delay", 0.5, "islocal", true, "easetype", iTween.EaseType.easeOutBack));
          }
 
      }
@@ -765,9 +765,9 @@ public class MoveCube : MonoBehaviour
                             StartCoroutine(PaidIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
                             iTween.MoveTo(CountryPage, iTween.Hash("x", -100000, "time", 0.3, "islocal", true, "easetype", iTween.EaseType.linear));
                             //сохраняем страну
-                            GameObject World = GameObject.Find(Global.Country);
-                            exSprite Spec = World.GetComponentInChildren<exSprite>();
-                            YourCountry.SetSprite(atlas, Spec.index);
+                            GameObject CurrentCountry = GameObject.Find(Global.Country);
+                            exSprite flag = CurrentCountry.GetComponentInChildren<exSprite>();
+                            YourCountry.SetSprite(atlas, flag.index);
 
                             Global.SaveScore();
                             // StartSave is presumably acted on elsewhere. Update reacts only to
@@ -905,8 +905,8 @@ public class MoveCube : MonoBehaviour
                                     case "Yes":
                                            // The session length in minutes since Awake is posted
                                            // before quitting.
-                                           TimeSpan ts0 = DateTime.Now.Subtract(Global.DT);
-                                           GameObject.Find("Stol").GetComponent<ServerWork>().PostGameTime(Global.NikName, Global.UID, ts0.TotalMinutes);
+                                           TimeSpan sessionTime = DateTime.Now.Subtract(Global.DT);
+                                           GameObject.Find("Stol").GetComponent<ServerWork>().PostGameTime(Global.NikName, Global.UID, sessionTime.TotalMinutes);
                                            Application.Quit();
                                         break;
                                     case "AddHexagon":
@@ -1006,8 +1006,8 @@ public class MoveCube : MonoBehaviour
                                         if (Global.ShowFlury) StartCoroutine("ShowBaner");
                                         else
                                         {
-                                            float ff = MobclixAndroid.getScreenDensity();
-                                            MobclixAndroid.createBanner(MobclixAndroidAd.HTML5BANNER_320x50, Screen.width / 2 - 160 * ff, 0); //at 320x480 display density=1(Nexus1)!
+                                            float density = MobclixAndroid.getScreenDensity();
+                                            MobclixAndroid.createBanner(MobclixAndroidAd.HTML5BANNER_320x50, Screen.width / 2 - 160 * density, 0); //at 320x480 display density=1(Nexus1)!
                                         }
                                         break;
                                     case "Back":                                        
@@ -1172,8 +1172,8 @@ public class MoveCube : MonoBehaviour
                                 {
                                     // The offset is (count - i) * 5, so the first chip made sits
                                     // highest and the last one at the base y plus 5.
-                                    GameObject s2 = (GameObject)Instantiate(St10000, new Vector3(St10000.transform.localPosition.x, St10000.transform.localPosition.y + (colichestvo - i) * 5, 0), Quaternion.identity);
-                                    Stavka.Add(s2);
+                                    GameObject Fishki = (GameObject)Instantiate(St10000, new Vector3(St10000.transform.localPosition.x, St10000.transform.localPosition.y + (colichestvo - i) * 5, 0), Quaternion.identity);
+                                    Stavka.Add(Fishki);
                                 }
                                 BET -= 10000 * colichestvo;
 

@@ -166,7 +166,7 @@ public class ServerWork : MonoBehaviour
 		StartCoroutine(InitWWWpostScore(highscore_url));
     }
 	
-	public void PostGameTime(string Playername, string UID, double balance) 
+	public void PostGameTime(string Playername, string UID, double minutes) 
 	{
 		Debug.Log("PostGameTime");
 		MD5 md5 = new MD5CryptoServiceProvider();
@@ -176,7 +176,7 @@ public class ServerWork : MonoBehaviour
         string hexString = string.Empty;
         foreach (byte b in result)
             hexString += string.Format("{0:x2}", b);
-		string highscore_url = CasinoAddDTUrl + "?name=" + WWW.EscapeURL(Playername) + "&uid=" + UID + "&dt=" + balance + "&hash=" + hexString;		
+		string highscore_url = CasinoAddDTUrl + "?name=" + WWW.EscapeURL(Playername) + "&uid=" + UID + "&dt=" + minutes + "&hash=" + hexString;		
 		StartCoroutine(InitWWWpostScore(highscore_url));
     }
 	
