@@ -262,9 +262,9 @@ public class MoveCube : MonoBehaviour
     /// FadeInOut throughout, so Update ignores touches until GM is restored at the end. 100000
     /// parks a screen off-view; 0 brings it into view.
     /// </summary>
-    public System.Collections.IEnumerator PaidIO(float x1, float x2, float x3, float x4, GameRegim GM)
+    public System.Collections.IEnumerator FadeIO(float x1, float x2, float x3, float x4, GameRegim GM)
     {
-        Debug.Log("PaidIO");
+        Debug.Log("FadeIO");
         GameMode = GameRegim.FadeInOut;
         alfa = 0;
         while (alfa < 0.5)
@@ -762,7 +762,7 @@ public class MoveCube : MonoBehaviour
                             // The collider's object name is used as the country key, and
                             // GameObject.Find looks up the flag by that same name.
                             Global.Country = name;
-                            StartCoroutine(PaidIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
+                            StartCoroutine(FadeIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
                             iTween.MoveTo(CountryPage, iTween.Hash("x", -100000, "time", 0.3, "islocal", true, "easetype", iTween.EaseType.linear));
                             //сохраняем страну
                             GameObject CurrentCountry = GameObject.Find(Global.Country);
@@ -770,8 +770,8 @@ public class MoveCube : MonoBehaviour
                             YourCountry.SetSprite(atlas, flag.index);
 
                             Global.SaveScore();
-                            // StartSave is presumably acted on elsewhere. Update reacts only to
-                            // NotGoodSave, GoodSave and NotGoodLoad.
+                            // Update acts only on NotGoodSave, GoodSave and NotGoodLoad, so GT2 just shows
+                            // StartSave until the post's answer or the next GetTOP replaces it.
                             Global.SaveMode = SaveRegim.StartSave;
                             }
                         }
@@ -931,14 +931,14 @@ public class MoveCube : MonoBehaviour
                                         RecordShow = true;
                                         break;
                                     case "EnterCountry":
-                                        StartCoroutine(PaidIO(100000, 100000, 100000, 100000, GameRegim.RollCountry));
+                                        StartCoroutine(FadeIO(100000, 100000, 100000, 100000, GameRegim.RollCountry));
                                         break;
                                     // Leaving a screen returns any bet on the table to the
                                     // balance, so no stake is left hanging.
                                     case "Exit":
                                         WasRound = false;
                                         GameMode = GameRegim.WaitingTouch;
-                                        StartCoroutine(PaidIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
+                                        StartCoroutine(FadeIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
                                         RecordShow = true;
                                         LastBet = Global.BET;
                                         Global.Balance += Global.BET;
@@ -959,9 +959,9 @@ public class MoveCube : MonoBehaviour
                                         }
                                         WasRound = false;
                                         GameMode = GameRegim.WaitingTouch;
-                                        StartCoroutine(PaidIO(0, 100000, 100000, 100000, GameRegim.WaitingTouch));
+                                        StartCoroutine(FadeIO(0, 100000, 100000, 100000, GameRegim.WaitingTouch));
                                         RecordShow = false;
-                                        #region Модификатор8 - Выход без ставки!
+                                        #region Выход без ставки!
                                         GameObject.Find("Stol").GetComponent<ServerWork>().StartCoroutine("GetTOP", Global.Balance);                                        
                                         LastBet = Global.BET;
                                         Global.Balance += Global.BET;
@@ -978,7 +978,7 @@ public class MoveCube : MonoBehaviour
                                         TList.transform.localPosition = new Vector3(TList.transform.localPosition.x, -200, TList.transform.localPosition.z);
                                         TPList.transform.localPosition = new Vector3(TPList.transform.localPosition.x, -200, TPList.transform.localPosition.z);
                                         
-                                        StartCoroutine(PaidIO(100000, 100000, 0, 100000, GameRegim.WaitingTouch));
+                                        StartCoroutine(FadeIO(100000, 100000, 0, 100000, GameRegim.WaitingTouch));
                                         RecCam.enabled = true;
                                         
                                         // Opening the leaderboard first returns the pending bet,
@@ -997,12 +997,12 @@ public class MoveCube : MonoBehaviour
                                         break;
                                     case "PLAY2":
                                         RecordShow = false;                                        
-                                        StartCoroutine(PaidIO(100000, 0, 100000, 100000, GameRegim.WaitingTouch));
+                                        StartCoroutine(FadeIO(100000, 0, 100000, 100000, GameRegim.WaitingTouch));
                                         HideButton();
                                         break;
                                     case "No":
                                         RecordShow = true;
-                                        StartCoroutine(PaidIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
+                                        StartCoroutine(FadeIO(100000, 100000, 100000, 0, GameRegim.WaitingTouch));
                                         if (Global.ShowFlury) StartCoroutine("ShowBaner");
                                         else
                                         {
@@ -1012,7 +1012,7 @@ public class MoveCube : MonoBehaviour
                                         break;
                                     case "Back":                                        
                                         HideButton();
-                                        StartCoroutine(PaidIO(100000, 0, 100000, 100000, GameRegim.WaitingTouch));
+                                        StartCoroutine(FadeIO(100000, 0, 100000, 100000, GameRegim.WaitingTouch));
                                         RecCam.enabled = false;
                                      break;
                                     case "NewGame":
